@@ -195,6 +195,8 @@ public class HudManager : MonoBehaviour
         // Reset so the next run starts from the beginning with a fresh random seed.
         GameManager.instance.startAtPosition = 0.0f;
         PRandom.SetRandomSeed();
+        // Kill leaves the slow motion on; the next run starts at normal speed.
+        Time.timeScale = 1;
         if (timesClickedRaceAgain >= 3 && UpgradesManager.instance.shieldLevel > 0 &&
             SocialManager.instance.ShouldWeAskTheUserToRateTheApp())
         {
