@@ -82,7 +82,8 @@ public static partial class Scenes
 
 		GemController gem = Make.Go("Gem", prefabs).AddComponent<GemController>();
 		gem.gemMesh = Make.Part("gemMesh", gem.transform, 0, 0, 0, Make.Mat(0.2f, 1, 0.4f), 0.4f, 0.4f, 0.4f);
-		gem.gemMesh.gameObject.AddComponent<BoxCollider>();
+		// GemController lowers the mesh by 0.5: the box reaches up to the ship's height.
+		gem.gemMesh.gameObject.AddComponent<BoxCollider>().size = new Vector3(2.5f, 2.5f, 2.5f);
 		gem.effectMesh = Make.Part("effectMesh", gem.transform, 0, 0, 0, Make.Mat(0.2f, 1, 0.4f, 0.5f), 0.7f, 0.7f, 0.7f);
 
 		PowerupMarker marker = Make.Go("PowerupMarker").AddComponent<PowerupMarker>();

@@ -32,16 +32,16 @@ public class EvdetraSocial
 	//unlocks the matching Achievement for that Power Up.
 
 	public static void FixBugAchievementsNotUnlocking() {
-		// Levels are zero-based, so the last level is Length - 1, e.g. 5 upgrades at level 4
+		// Level n uses entry n-1, so the last level is Length, e.g. 5 upgrades at level 5
 		// unlocks. The check runs on every call and does not first test whether the achievement is
 		// already unlocked.
-		if (UpgradesManager.instance.gemUpgrades.Length <= UpgradesManager.instance.gemLevel + 1) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_GEM);}
+		if (UpgradesManager.instance.gemUpgrades.Length <= UpgradesManager.instance.gemLevel) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_GEM);}
 		
-		if (UpgradesManager.instance.shieldUpgrades.Length <= UpgradesManager.instance.shieldLevel + 1) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_SHIELD);}
+		if (UpgradesManager.instance.shieldUpgrades.Length <= UpgradesManager.instance.shieldLevel) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_SHIELD);}
 		
-		if (UpgradesManager.instance.multiplierUpgrades.Length <= UpgradesManager.instance.multiplierLevel + 1) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_MULTIPLIER);}
+		if (UpgradesManager.instance.multiplierUpgrades.Length <= UpgradesManager.instance.multiplierLevel) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_MULTIPLIER);}
 		
-		if (UpgradesManager.instance.frenzyUpgrades.Length <= UpgradesManager.instance.frenzyLevel + 1) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_FRENZY);}
+		if (UpgradesManager.instance.frenzyUpgrades.Length <= UpgradesManager.instance.frenzyLevel) {UnlockAchievement(EvdetraSocial.ACH_UNLOCK_ALL_FRENZY);}
 	}
 	
 }

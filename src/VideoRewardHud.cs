@@ -4,7 +4,7 @@ using UnityEngine;
 /// The lose screen's panel that gives gems for watching a video. Its button shows only while a video
 /// is ready; it slides out of view while hidden.
 /// </summary>
-public class VideoRewardHud : MonoBehaviour
+public class VideoRewardHud : SlidingHudPanel
 {
 	public Button watchButton;
 	public int reward;
@@ -12,33 +12,9 @@ public class VideoRewardHud : MonoBehaviour
 
 	FyberController fyber;
 
-	static readonly Vector3 hideOffset = new Vector3(20, 0, 0);
-	Vector3 shownPos, targetPos;
-	bool _hidden;
-
-	void Awake ()
-	{
-		shownPos = targetPos = transform.localPosition;
-	}
-
 	void Start ()
 	{
 		watchButton.clickDelegate = WatchClick;
-	}
-
-	void Update ()
-	{
-		// A fixed share per frame, as the lose screen runs at a slowed time scale.
-		transform.localPosition = Vector3.Lerp(transform.localPosition, targetPos, 0.2f);
-	}
-
-	public bool hidden
-	{
-		get {return _hidden;}
-		set {
-			_hidden = value;
-			targetPos = _hidden ? shownPos + hideOffset : shownPos;
-		}
 	}
 
 	public void WillShow ()
