@@ -62,10 +62,10 @@ public static partial class Scenes
 		path.spline = spline;
 		path.mainCube = mc;
 		Transform rails = Make.Go("Rails").transform;
-		Rail("MainRail", rails, path, tut, Make.Mat(0.3f, 0.3f, 0.35f), -0.3f, -3.5f, -1.75f, 0, 1.75f, 3.5f);
-		path.sideLeft = Rail("SideLeft", rails, path, tut, Make.Mat(1, 1, 1), -3.5f, -0.3f, 0.2f, 0.7f);
+		Rail("MainRail", rails, path, tut, Make.Mat(0.3f, 0.3f, 0.35f), true, -0.3f, -3.5f, -1.75f, 0, 1.75f, 3.5f);
+		path.sideLeft = Rail("SideLeft", rails, path, tut, Make.Mat(1, 1, 1), false, -3.5f, -0.3f, 0.2f, 0.7f);
 		path.sideLeft.gameObject.AddComponent<SideLeftWall>();
-		path.sideRight = Rail("SideRight", rails, path, tut, Make.Mat(1, 1, 1), 3.5f, -0.3f, 0.2f, 0.7f);
+		path.sideRight = Rail("SideRight", rails, path, tut, Make.Mat(1, 1, 1), false, 3.5f, -0.3f, 0.2f, 0.7f);
 		path.sideRight.gameObject.AddComponent<SideRightWall>();
 
 		// Prefabs wait under an inactive holder.
@@ -134,8 +134,9 @@ public static partial class Scenes
 		}
 	}
 
-	// A rail whose cross-section is the children of a section root at these offsets (one of x or y fixed).
-	static RailShaper Rail(string name, Transform rails, PathMakerController path, bool tut, Material mat, float fixedAt, params float[] points)
+	// A rail whose cross-section is the children of a section root: points across the track at
+	// height fixedAt (the floor), or up a wall at x = fixedAt (the lanes run from -3 to 3).
+	static RailShaper Rail(string name, Transform rails, PathMakerController path, bool tut, Material mat, bool across, float fixedAt, params float[] points)
 	{
 		GameObject go = Make.Go(name, rails);
 		go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
@@ -144,7 +145,6 @@ public static partial class Scenes
 		r.makerController = path;
 		r.isTutorial = tut;
 		r.sectionRoot = Make.Go(name + "Section", path.transform).transform;
-		bool across = points.Length > 3;
 		for (int i = 0; i < points.Length; i++)
 			Make.Go("Point" + i, r.sectionRoot, across ? points[i] : fixedAt, across ? fixedAt : points[i]);
 		return r;

@@ -687,6 +687,9 @@ public class MainCubeController : MonoBehaviour
                 {
                     multiplier += 1;
                     hudManager.MultiplierIncreased();
+                    // Knocked-off capsules fall away from the ship's position.
+                    stickeds[stickerToUnstick].isSticked = false;
+                    stickeds[stickerToUnstick].tposition = this.tposition;
                 }
                 stickeds[stickerToUnstick] = null;
                 stickerToUnstick += offset;

@@ -154,7 +154,7 @@ public class RunTests
 			RunKit.Cube(mc, 1, 0);
 			g.Wait(0.4f);
 			// Both are off: the ship's box is its own width again and b is left behind.
-			Assert.False(a.isSticked);
+			Assert.False(a.isSticked || b.isSticked);
 			Assert.Equal(2f, mc.ship.GetComponent<BoxCollider>().size.x);
 			Assert.True(Vector3.Distance(b.transform.position, mc.transform.position) > 5);
 			Assert.Equal(3, mc.multiplier);
