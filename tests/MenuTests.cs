@@ -88,7 +88,10 @@ public class MenuTests
 		{
 			g.Wait(2.5f);
 			string shown = Game.Find<StoryMenuManager>().textMesh.text.Replace("\n", " ");
-			Assert.Contains(shown, Game.Find<TextsLoader>().texts.text.Split('\n'));
+			TextsLoader texts = Game.Find<TextsLoader>();
+			Assert.Contains(shown, texts.texts.text.Split('\n'));
+			// A line at random each time.
+			Assert.True(Enumerable.Range(0, 20).Select(i => texts.GetRandom()).Distinct().Count() > 1);
 			g.Click("Highscores");
 			g.Click("Achievements");
 			g.Click("MoreGames");

@@ -107,6 +107,11 @@ public class RunTests
 			Assert.True(GameObject.Find("MainRail").GetComponent<RailShaper>().toTPos > mc.tposition + 1.3f);
 			Assert.Contains(Object.FindObjectsOfType(typeof(CubeController)), c => ((CubeController)c).tposition > mc.tposition + 0.5f);
 			Assert.True(Game.Find<CityMapManager>().transform.childCount > 10);
+			// The city is built along the track as far as the track is made.
+			Vector3 far = mc.spline.GetPositionAtTime(mc.tposition + 8);
+			Assert.Contains(Object.FindObjectsOfType(typeof(BuildingBlockManager)), b => Vector3.Distance(((Component)b).transform.position, far) < 80);
+			// This machine runs at the normal quality, not the very weak hardware's.
+			Assert.InRange(HWInfo.score, 0.25f, 10f);
 			Assert.Equal(DayTimeColorManager.instance.colorNow.sky, Camera.main.backgroundColor);
 		}
 	}
@@ -137,6 +142,8 @@ public class RunTests
 			RunKit.Tap(g, true);
 			Assert.Equal(3, mc.lane);
 			Assert.False(c.isSticked);
+			// Its crash light flashes.
+			Assert.True(c.lightfx.GetComponent<Renderer>().enabled);
 			Assert.Equal(2, mc.multiplier);
 		}
 	}
