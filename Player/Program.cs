@@ -23,6 +23,8 @@ static class Program
 		};
 		Scenes.RegisterAll();
 		Application.LoadLevel("Menu");
+		// The load happens at the end of a frame; the next one starts the scene, so it can be tapped.
+		EngineHost.Step();
 		EngineHost.Step();
 
 		string line;

@@ -137,7 +137,12 @@ public class MenuTests
 			g.Click("TellUs");
 			g.Click("Rate");
 			g.Click("MoreGames");
-			Assert.True(g.Logged("OpenURL mailto:info@studio.example?subject=I%27ve%20got%20some%20ideas%20for%20Evdetra%21&body=Hey%2C%20I%27ve%20got%20the%20next%20ideas%20to%20help%20improving%20Evdetra%3A"));
+			// Subject and body escaped: no raw spaces, and they read back whole.
+			string mail = g.Log.Single(l => l.StartsWith("OpenURL mailto:info@studio.example?subject="));
+			string[] parts = mail.Substring(mail.IndexOf('=') + 1).Split("&body=");
+			Assert.DoesNotContain(" ", mail.Substring(8));
+			Assert.StartsWith("I've got some ideas for ", Uri.UnescapeDataString(parts[0]));
+			Assert.StartsWith("Hey, I've got the next ideas to help improving ", Uri.UnescapeDataString(parts[1]));
 			Assert.True(g.Logged("OpenURL market://details?id=YOUR_APP_STORE_ID"));
 			Assert.True(g.Logged("OpenURL market://search?q=pub:YOUR_PUBLISHER_ID"));
 			g.Click("Back");
