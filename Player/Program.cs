@@ -124,7 +124,7 @@ static class Program
 		SortedList<float, string> ahead = new SortedList<float, string>();
 		foreach (CubeController c in (CubeController[])UnityEngine.Object.FindObjectsOfType(typeof(CubeController)))
 		{
-			if (c.isSticked && Vector3.Distance(c.transform.position, mc.transform.position) < 1)
+			if (c.isSticked)
 				stuck.Append(" " + Colour(c.colorIndex) + " " + Mathf.RoundToInt(c.cubeMesh.localPosition.x));
 			else if (!c.isSticked && !c.setToExplode)
 				See(ahead, mc, c.tposition, Colour(c.colorIndex) + " cube " + c.lane);

@@ -16,8 +16,6 @@ public class TextsLoader : MonoBehaviour
 			if (line.Trim().Length > 0)
 				lines.Add(line.Trim());
 		}
-		if (lines.Count == 0)
-			return string.Empty;
 		return lines[Random.Range(0, lines.Count)];
 	}
 }

@@ -14,7 +14,7 @@ public struct HSBColor {
 		this = FromColor(c);
 	}
 
-	public static HSBColor FromColor (Color c) {
+	static HSBColor FromColor (Color c) {
 		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b));
 		float d = max - Mathf.Min(c.r, Mathf.Min(c.g, c.b));
 		float hue = 0f;

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error = 0, Log = 3, Exception = 4 }
 
 	public static class Application
 	{
@@ -39,7 +39,6 @@ namespace UnityEngine
 	{
 		static string Text(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Application.Log(Text(message), "", LogType.Log); }
-		public static void LogWarning(object message) { Application.Log(Text(message), "", LogType.Warning); }
 		public static void LogError(object message) { Application.Log(Text(message), "", LogType.Error); }
 		public static void LogException(Exception e)
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public int samples { get; private set; }
 		public int frequency { get; private set; }
-		public int channels { get; private set; }
 
 		AudioClip() { }
 
@@ -17,7 +16,6 @@ namespace UnityEngine
 			AudioClip c = new AudioClip();
 			c.name = name;
 			c.samples = lengthSamples;
-			c.channels = channels;
 			c.frequency = frequency;
 			return c;
 		}
@@ -35,7 +33,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing; } }
 		// Stand-in only: the clip of the last PlayOneShot.
-		[field: NonSerialized] public AudioClip lastOneShot { get; private set; }
 
 		// Advances with real time while playing, looping over the clip.
 		public int timeSamples
@@ -52,7 +49,8 @@ namespace UnityEngine
 		public void Play() { timeSamples = timeSamples; playing = true; }
 		public void Pause() { timeSamples = timeSamples; playing = false; }
 		public void Stop() { playing = false; timeSamples = 0; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
+		// No sound is made, and a one-shot leaves no state behind.
+		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 }

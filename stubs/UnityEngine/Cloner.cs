@@ -11,7 +11,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly object Skip = new object();
 
-		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -26,8 +26,8 @@ namespace UnityEngine
 			GameObject root = CopyTree(src, null, map, made);
 			root.name = src.name + "(Clone)";
 			Transform rt = root.transform;
-			rt.m_LocalPosition = place ? position : src.transform.position;
-			rt.m_LocalRotation = place ? rotation : src.transform.rotation;
+			rt.m_LocalPosition = src.transform.position;
+			rt.m_LocalRotation = src.transform.rotation;
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component oc && !(oc is Transform)) CopyFields(oc, (Component)kv.Value, map);
 			foreach (GameObject go in made)

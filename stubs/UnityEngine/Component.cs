@@ -1,6 +1,4 @@
 // Part of the stand-in for the Unity engine (stubs/UnityEngine): Component and Behaviour.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -9,13 +7,9 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		public string tag { get { return m_GameObject.tag; } }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component

@@ -166,7 +166,6 @@ namespace UnityEngine
 			UnityEngine.Touch t = new UnityEngine.Touch();
 			t.position = position;
 			t.phase = TouchPhase.Began;
-			t.fingerId = nextTouches.Count;
 			nextTouches.Add(t);
 		}
 		public static void SetLocation(float latitude, float longitude)

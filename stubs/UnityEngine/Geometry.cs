@@ -29,8 +29,7 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+		public Vector3 center { get { return m_Center; } }
 		public Vector3 extents { get { return m_Extents; } }
 		public Vector3 min { get { return m_Center - m_Extents; } }
 		public Vector3 max { get { return m_Center + m_Extents; } }
@@ -40,11 +39,6 @@ namespace UnityEngine
 			Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
 			m_Center = (lo + hi) * 0.5f;
 			m_Extents = (hi - lo) * 0.5f;
-		}
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
 	}
 

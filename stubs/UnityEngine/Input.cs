@@ -3,13 +3,12 @@ namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
@@ -34,7 +33,6 @@ namespace UnityEngine
 				return i;
 			}
 		}
-		public void Start() { Start(10f, 10f); }
 		public void Start(float desiredAccuracyInMeters) { Start(desiredAccuracyInMeters, 10f); }
 		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters)
 		{

@@ -18,11 +18,6 @@ namespace UnityEngine
 			Coroutine.Advance(c);
 			return c;
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in EngineHost.coroutines.ToArray())
-				if (c.owner == this) c.Finish();
-		}
 	}
 
 	// Finds and calls the messages of scripts: any access level, inherited too, cached per type.

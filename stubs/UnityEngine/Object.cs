@@ -40,16 +40,8 @@ namespace UnityEngine
 			if (Alive(go)) go.transform.root.gameObject.dontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, true, position, rotation);
-		}
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
 		public static Object FindObjectOfType(Type type)

@@ -23,7 +23,6 @@ namespace UnityEngine
 				}
 				return own;
 			}
-			set { sharedMaterial = own = value; }
 		}
 
 		// World box of the MeshFilter's mesh bounds, else a unit box at the position.
@@ -73,7 +72,6 @@ namespace UnityEngine
 				}
 				return own;
 			}
-			set { sharedMesh = own = value; }
 		}
 	}
 
@@ -99,7 +97,7 @@ namespace UnityEngine
 		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
 		public int[] triangles { get { return Copy(m_Triangles); } set { m_Triangles = Copy(value); } }
-		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+		public Bounds bounds { get { return m_Bounds; } }
 
 		public void MarkDynamic() { }
 		public void Clear()
@@ -128,25 +126,13 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		public Shader shader;
 		public int renderQueue = 2000;
 
-		// A shader name, or shader source whose name is the first quoted string.
-		public Material(string shaderOrSource)
-		{
-			string s = shaderOrSource ?? "";
-			if (s.StartsWith("Shader \"", StringComparison.Ordinal))
-			{
-				int end = s.IndexOf('"', 8);
-				s = end > 8 ? s.Substring(8, end - 8) : s;
-			}
-			shader = new Shader();
-			shader.name = s;
-		}
+		// A shader name or source: nothing is drawn, so it is not kept.
+		public Material(string shader) { }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			renderQueue = source.renderQueue;
 			colors = new Dictionary<string, Color>(source.colors);
 			floats = new Dictionary<string, float>(source.floats);
@@ -160,11 +146,9 @@ namespace UnityEngine
 		// An unset colour reads as white (the usual shader default).
 		public Color GetColor(string n) { Color c; return colors.TryGetValue(n, out c) ? c : Color.white; }
 		public void SetFloat(string n, float f) { floats[n] = f; }
-		public float GetFloat(string n) { float f; return floats.TryGetValue(n, out f) ? f : 0f; }
 		public void SetTexture(string n, Texture t) { textures[n] = t; }
 		public Texture GetTexture(string n) { Texture t; return textures.TryGetValue(n, out t) ? t : null; }
 		public void SetTextureOffset(string n, Vector2 o) { offsets[n] = o; }
-		public Vector2 GetTextureOffset(string n) { Vector2 o; return offsets.TryGetValue(n, out o) ? o : Vector2.zero; }
 		public bool SetPass(int pass) { return true; }
 	}
 

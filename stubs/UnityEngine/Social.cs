@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public class LocalUser
 	{
-		public bool authenticated { get { return false; } }
-
 		public void Authenticate(Action<bool> callback) { Social.Answer("Social.localUser.Authenticate", callback); }
 	}
 

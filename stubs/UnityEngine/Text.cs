@@ -10,6 +10,5 @@ namespace UnityEngine
 	public class GUIText : Behaviour
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 }

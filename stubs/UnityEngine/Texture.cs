@@ -40,16 +40,6 @@ namespace UnityEngine
 		}
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 
-		public void Apply() { }
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Math.Clamp(x, 0, width - 1);
-			y = Math.Clamp(y, 0, height - 1);
-			int i = (y * width + x) * 3;
-			return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f);
-		}
-
 		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
 		public byte[] EncodeToJPG(int quality)
 		{

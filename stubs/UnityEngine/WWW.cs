@@ -9,13 +9,11 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-		public readonly string url;
 		volatile bool done;
 		string m_Text = "", m_Error;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Debug.Log("WWW " + url);
 			Task.Run(async () =>
 			{
