@@ -126,7 +126,7 @@ static class Program
 		{
 			if (c.isSticked)
 				stuck.Append(" " + Colour(c.colorIndex) + " " + Mathf.RoundToInt(c.cubeMesh.localPosition.x));
-			else if (!c.isSticked && !c.setToExplode)
+			else if (!c.setToExplode)
 				See(ahead, mc, c.tposition, Colour(c.colorIndex) + " cube " + c.lane);
 		}
 		foreach (GemController g in (GemController[])UnityEngine.Object.FindObjectsOfType(typeof(GemController)))

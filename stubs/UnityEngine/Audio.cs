@@ -32,7 +32,6 @@ namespace UnityEngine
 		[NonSerialized] float startTime;
 
 		public bool isPlaying { get { return playing; } }
-		// Stand-in only: the clip of the last PlayOneShot.
 
 		// Advances with real time while playing, looping over the clip.
 		public int timeSamples

@@ -33,8 +33,7 @@ namespace UnityEngine
 				return i;
 			}
 		}
-		public void Start(float desiredAccuracyInMeters) { Start(desiredAccuracyInMeters, 10f); }
-		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters)
+		public void Start(float desiredAccuracyInMeters)
 		{
 			status = EngineHost.hasFix ? LocationServiceStatus.Running : LocationServiceStatus.Failed;
 		}

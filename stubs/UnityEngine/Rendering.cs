@@ -123,9 +123,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		public int renderQueue = 2000;
 
 		// A shader name or source: nothing is drawn, so it is not kept.
@@ -135,9 +133,7 @@ namespace UnityEngine
 			name = source.name;
 			renderQueue = source.renderQueue;
 			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
 			textures = new Dictionary<string, Texture>(source.textures);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -145,10 +141,11 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { colors[n] = c; }
 		// An unset colour reads as white (the usual shader default).
 		public Color GetColor(string n) { Color c; return colors.TryGetValue(n, out c) ? c : Color.white; }
-		public void SetFloat(string n, float f) { floats[n] = f; }
+		// Shader parameters and texture offsets only change drawing: accepted, not kept.
+		public void SetFloat(string n, float f) { }
 		public void SetTexture(string n, Texture t) { textures[n] = t; }
 		public Texture GetTexture(string n) { Texture t; return textures.TryGetValue(n, out t) ? t : null; }
-		public void SetTextureOffset(string n, Vector2 o) { offsets[n] = o; }
+		public void SetTextureOffset(string n, Vector2 o) { }
 		public bool SetPass(int pass) { return true; }
 	}
 

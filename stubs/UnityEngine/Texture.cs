@@ -40,8 +40,7 @@ namespace UnityEngine
 		}
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 
-		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-		public byte[] EncodeToJPG(int quality)
+		public byte[] EncodeToJPG()
 		{
 			// JPEG rows run top down.
 			int row = width * 3;
@@ -50,7 +49,8 @@ namespace UnityEngine
 				Buffer.BlockCopy(pixels, y * row, flipped, (height - 1 - y) * row, row);
 			using (MemoryStream ms = new MemoryStream())
 			{
-				new ImageWriter().WriteJpg(flipped, width, height, ColorComponents.RedGreenBlue, ms, quality);
+				// Quality 75, Unity's default.
+				new ImageWriter().WriteJpg(flipped, width, height, ColorComponents.RedGreenBlue, ms, 75);
 				return ms.ToArray();
 			}
 		}
