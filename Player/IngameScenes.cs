@@ -273,14 +273,14 @@ public static partial class Scenes
 		"Take a gem. Gems in a stuck\ncapsule's lane count too.",
 	};
 
-	// Eight messages (steps 3, 4 and 6 move on through a Continue button), created before the
-	// TutorialManager so their Start keeps their resting place first.
+	// Eight messages (steps 3, 4 and 6 move on through a Continue button), inactive until the
+	// TutorialManager's Start shows them.
 	static void TutorialSteps(HudManager hud, MainCubeController mc, TrackManager tm)
 	{
 		TutorialMessage[] msgs = new TutorialMessage[steps.Length];
 		for (int i = 0; i < msgs.Length; i++)
 		{
-			TutorialMessage m = msgs[i] = Make.Go("Step" + i, hud.transform, 0, 0.7f).AddComponent<TutorialMessage>();
+			TutorialMessage m = msgs[i] = Make.Hidden(Make.Go("Step" + i, hud.transform, 0, 0.7f).transform).gameObject.AddComponent<TutorialMessage>();
 			m.textmesh = Make.Text("Message", m.transform, 0, 0, steps[i]);
 			m.maincube = mc;
 			if (i == 3 || i == 4 || i == 6)

@@ -49,7 +49,6 @@ public class BuildingBlockManager : MonoBehaviour {
 	}
 	
 	public void Initialize(bool animated){
-		animated = false;
 		if(cam==null)
 			cam = Camera.main;
 		

@@ -173,7 +173,7 @@ public class CityMapManager : MonoBehaviour {
 		Vector3 direction = (toPoint-fromPoint).normalized*100f;
 		
 		Vector3 currentPoint = fromPoint;
-		while((currentPoint-fromPoint).magnitude<=(toPoint-fromPoint).magnitude ){
+		while((currentPoint-fromPoint).magnitude<(toPoint-fromPoint).magnitude ){
 			IntVector2 block = GetBlockIndexAtPosition(currentPoint);
 			
 			EnsureCityIsCreated(block);
@@ -276,9 +276,8 @@ public class CityMapManager : MonoBehaviour {
 	}
 
     void CreateBlockAtPos(int posx, int posy, bool animated) {
-        // A cell is a wall when exactly one coordinate is odd; the parity test assumes
-        // non-negative coordinates.
-        bool wall = posx % 2 != posy % 2;
+        // A cell is a wall when exactly one coordinate is odd, negative coordinates too.
+        bool wall = (posx & 1) != (posy & 1);
 
         IntVector2 blockPosition = new IntVector2(posx, posy);
 

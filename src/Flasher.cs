@@ -44,8 +44,8 @@ public class Flasher : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(autoShake) {
-			// Divided by timeScale so the one-second auto-flash runs in unscaled time.
-			timeToShake -= Time.deltaTime/Time.timeScale;
+			// Unscaled, so the one-second auto-flash runs while time is slowed or stopped.
+			timeToShake -= Time.unscaledDeltaTime;
 			if(timeToShake <= 0) {
 				timeToShake = 1.0f;
 				shake = true;
@@ -60,7 +60,7 @@ public class Flasher : MonoBehaviour {
 		
 		
 		// Per-frame easing fraction, e.g. at 60 real fps about 0.083.
-		float incr = Time.deltaTime / Time.timeScale * 5;
+		float incr = Time.unscaledDeltaTime * 5;
 
 		transform.localScale = Vector3.Lerp(transform.localScale, localScale, incr);
 		

@@ -36,7 +36,7 @@ public class HUDFPS : MonoBehaviour
 		timeleft -= Time.deltaTime;
 		// Averages per-frame rates in unscaled terms. E.g. frames of 1/60 s and 1/30 s show 45,
 		// not 40.
-		accum += Time.timeScale/Time.deltaTime;
+		accum += 1f/Time.unscaledDeltaTime;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval

@@ -202,7 +202,7 @@ public class MainCubeController : MonoBehaviour
             // The headstart is measured in distance rather than time, because it drains faster the
             // quicker the ship goes.
             headstartRemaining -= Time.deltaTime * speed * 100f;
-            if (headstartRemaining <= 0f)
+            if (headstartRemaining <= 0f && !powerupActive)
             {
                 powerupEffect.gameObject.SetActive(false);
 
@@ -1030,8 +1030,9 @@ public class MainCubeController : MonoBehaviour
         while (Time.timeScale < 1f)
         {
             // deltaTime is already scaled, so dividing by timeScale approximates real time. Scale
-            // climbs about 0.25 per real second, from 0.1 to 1 in roughly 3.6 s.
-            Time.timeScale += Time.deltaTime / Time.timeScale * 0.25f;
+            // climbs about 0.25 per real second, from 0.1 to 1 in roughly 3.6 s; paused (0), it waits.
+            if (Time.timeScale > 0f)
+                Time.timeScale += Time.deltaTime / Time.timeScale * 0.25f;
             yield return 0;
         }
         Time.timeScale = 1f;
@@ -1105,7 +1106,8 @@ public class MainCubeController : MonoBehaviour
 
         while (Time.timeScale < 1f)
         {
-            Time.timeScale += Time.deltaTime / Time.timeScale * 0.25f;
+            if (Time.timeScale > 0f)
+                Time.timeScale += Time.deltaTime / Time.timeScale * 0.25f;
             yield return 0;
         }
         Time.timeScale = 1f;
@@ -1196,7 +1198,7 @@ public class MainCubeController : MonoBehaviour
             withCube.tposition = this.tposition;
             withCube.speed = this.speed;
             // The capsule is moved past the wall lane so it flies off outside the track.
-            withCube.lane = lane - 2;
+            withCube.lane = -4;
             withCube.Explode();
             withCube.CollideWithWall();
 
@@ -1227,7 +1229,7 @@ public class MainCubeController : MonoBehaviour
             withCube.isSticked = false;
             withCube.tposition = this.tposition;
             withCube.speed = this.speed;
-            withCube.lane = lane + 2;
+            withCube.lane = 4;
             withCube.Explode();
             withCube.CollideWithWall();
 

@@ -77,8 +77,8 @@ public class PathMakerController: MonoBehaviour
 	}
 	void ChangeSideLeft()
 	{
-		// Seeds from the current timer so the interval of 0.5–2 s repeats for a given seed.
-		nextChangeLeft = PRandom.Range((int)(nextChangeLeft * 10), 0.5f, 2f);
+		// Seeds from the rail's end on the track so the interval of 0.5–2 s repeats for a given seed.
+		nextChangeLeft = PRandom.Range((int)(createdSplineUpToTime * 100), 0.5f, 2f);
 		GameObject newSideLeft;
 		//current must not be destroyed unless is in our lists
 		if (sideLeftUnused.Count > 10)
@@ -110,7 +110,7 @@ public class PathMakerController: MonoBehaviour
 
 	void ChangeSideRight()
 	{
-		nextChangeRight = PRandom.Range((int)(nextChangeLeft * 10), 0.5f, 2f);
+		nextChangeRight = PRandom.Range((int)(createdSplineUpToTime * 100), 0.5f, 2f);
 		GameObject newSideRight;
 		
 		//current must not be destroyed unless is in our lists

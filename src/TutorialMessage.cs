@@ -14,7 +14,7 @@ public class TutorialMessage : MonoBehaviour
 	[HideInInspector]
 	public bool continueClicked;
 
-	void Start ()
+	void Awake ()
 	{
 		normalPos = transform.localPosition;
 		text = textmesh.text;

@@ -45,6 +45,10 @@ public class LoseScreenTests
 				bool on = ship.enabled;
 				EngineHost.Step();
 				Assert.NotEqual(on, ship.enabled);
+				// Paused in the slow motion that follows, time stays stopped until Unpause.
+				g.Click("Pause", 1f);
+				Assert.Equal(0f, Time.timeScale);
+				g.Click("Unpause");
 				g.Wait(4f);
 				Assert.False(Active("ContinueHud") || Active("LoseHud"));
 				Assert.Equal(1f, Time.timeScale);

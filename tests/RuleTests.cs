@@ -287,6 +287,7 @@ public class RuleTests
 
 			HudGauge gauge = GameObject.Find("GemsGauge").GetComponent<HudGauge>();
 			MainCubeController mc = Game.Find<MainCubeController>();
+			mc.neverDie = true;
 			mc.gemsTaken = 7;
 			EngineHost.Step();
 			float x1 = gauge.transform.localPosition.x;
@@ -308,6 +309,17 @@ public class RuleTests
 			g.Wait(2f);
 			Assert.Equal(1f, go.transform.localScale.x, 2);
 			Assert.Equal(1f, t.color.b, 2);
+			// With time stopped the auto flash still comes and eases back in real time.
+			Time.timeScale = 0;
+			fl.autoShake = true;
+			EngineHost.Step();
+			Assert.Equal(1.3f, go.transform.localScale.x, 3);
+			g.Wait(0.9f);
+			Assert.Equal(1f, go.transform.localScale.x, 2);
+			// The frames counted while stopped still show as 60 FPS once time runs.
+			Time.timeScale = 1;
+			g.Wait(0.6f);
+			Assert.Equal("60 FPS", GameObject.Find("FPS").GetComponent<GUIText>().text);
 		}
 	}
 }

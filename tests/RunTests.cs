@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +111,17 @@ public class RunTests
 			// The city is built along the track as far as the track is made.
 			Vector3 far = mc.spline.GetPositionAtTime(mc.tposition + 8);
 			Assert.Contains(Object.FindObjectsOfType(typeof(BuildingBlockManager)), b => Vector3.Distance(((Component)b).transform.position, far) < 80);
+			// The wall block sits only where exactly one cell coordinate is odd, on negative cells too.
+			CityMapManager city = Game.Find<CityMapManager>();
+			foreach (BuildingBlockManager b in Object.FindObjectsOfType(typeof(BuildingBlockManager)).Where(b => ((BuildingBlockManager)b).isWall))
+			{
+				Vector3 cell = (b.transform.position - city.transform.position) / 100;
+				Assert.NotEqual(Mathf.RoundToInt(cell.x) & 1, Mathf.RoundToInt(cell.z) & 1);
+			}
+			// A segment of one point adds its cell and returns.
+			Vector3 away = new Vector3(5000, 0, 5000);
+			Assert.True(Task.Run(() => city.EnsureCityIsCreated(away, away)).Wait(5000));
+			Assert.Contains(Object.FindObjectsOfType(typeof(BuildingBlockManager)), b => Vector3.Distance(((Component)b).transform.position, away + city.transform.position) < 1);
 			// This machine runs at the normal quality, not the very weak hardware's.
 			Assert.InRange(HWInfo.score, 0.25f, 10f);
 			Assert.Equal(DayTimeColorManager.instance.colorNow.sky, Camera.main.backgroundColor);

@@ -36,6 +36,9 @@ public class TutorialTests
 			g.Click("QuitTutorial");
 			Assert.Equal("Story", Application.loadedLevelName);
 			g.Click("Tutorial");
+			// The first step shows at its resting place, the others wait hidden 15 above theirs.
+			Assert.Equal(0.7f, GameObject.Find("Step0").transform.localPosition.y, 3);
+			Assert.Equal(15.7f, GameObject.Find("Step1").transform.localPosition.y, 3);
 			MainCubeController m = Game.Find<MainCubeController>();
 			float end = Time.time + 60;
 			while (Time.time < end && Application.loadedLevelName == "Tutorial")

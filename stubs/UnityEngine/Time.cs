@@ -6,6 +6,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return EngineHost.FrameTime * EngineHost.timeScale; } }
+		public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
 		public static float time { get { return (float)EngineHost.time; } }
 		public static float timeScale
 		{
