@@ -22,7 +22,7 @@ public struct IntVector2{
 		int distancex = otherx - x;
 		int distancey = othery - y;
 		// Squares are summed in int before the root, so very distant cells can overflow.
-		float distance = Mathf.Sqrt((float)(distancex*distancex+distancey*distancey));
+		float distance = Mathf.Sqrt(distancex*distancex+distancey*distancey);
 		return distance;
 	}
 	
@@ -68,9 +68,6 @@ public class CityMapManager : MonoBehaviour {
 	public Material buildingMaterialDetail;
 	
 	private Hashtable blocksAdded = new Hashtable();
-	
-	public CityMapManager(){
-	}
 	
 	private bool gameAlreadyStarted;
 	

@@ -85,7 +85,7 @@ public class CubeController : MonoBehaviour {
 		
 		// Destroyed half a track unit behind the main cube.
 		if(tposition<mainCube.tposition-.5f){
-			Destroy(gameObject.gameObject);
+			Destroy(gameObject);
 		}else if(!dopplerPlayed && tposition<mainCube.tposition+.1f){
 			dopplerPlayed = true;
 			if(MusicManager.sfxEnabled){

@@ -174,10 +174,7 @@ public class DayTimeColorManager : MonoBehaviour
 		
 		DateTime sunrise = sunCalculator.CalculateSunRise(DateTime.Now).AddHours(timeZoneHours);
 		DateTime sunset = sunCalculator.CalculateSunSet(DateTime.Now).AddHours(timeZoneHours);
-		DateTime nowDate = DateTime.Now;
 		
-		
-		float deltaHours = (float)((sunset - sunrise).TotalHours);
 		
 		float dayFromSunrise = (float)((sunrise - now).TotalHours);
 		// Positive values mean the event is still ahead. The extra 0.1 h makes night begin 6

@@ -83,7 +83,6 @@ public class HudManager : MonoBehaviour
             // so it begins hidden. The pause coroutines slide between these two spots.
             pauseHudLowerPos = pauseHudLower.transform.localPosition;
             Vector3 tmp = pauseHudLower.transform.localPosition;
-            Vector3 lpos = tmp;
             tmp.y += 24;
             pauseHudLower.transform.localPosition = tmp;
             tmp = pauseHudLower.transform.parent.localPosition;
@@ -96,7 +95,6 @@ public class HudManager : MonoBehaviour
             }
             continueHudLowerPos = continueHudLower.transform.localPosition;
             tmp = continueHudLower.transform.localPosition;
-            lpos = tmp;
             tmp.y += 24;
             continueHudLower.transform.localPosition = tmp;
             tmp = continueHudLower.transform.parent.localPosition;

@@ -75,9 +75,7 @@ public class MainCubeController : MonoBehaviour
     {
         // The hardware score is clamped to 0..10 and scaled to a shader LOD ceiling. For example,
         // 3.5 gives 3500 and anything above 10 gives 10000.
-        float CLOD = Mathf.Clamp(HWInfo.score, 0f, 10f);
-        int CLOD1 = (int)(CLOD * 1000);
-        Shader.globalMaximumLOD = CLOD1;
+        Shader.globalMaximumLOD = (int)(Mathf.Clamp(HWInfo.score, 0f, 10f) * 1000);
 
         // Start positions of 2 or less keep the inspector default.
         if (GameManager.instance.startAtPosition > 2f)
@@ -727,8 +725,6 @@ public class MainCubeController : MonoBehaviour
     IEnumerator FinalizeHeadstart_cr()
     {
         CameraFollower mCam = Camera.main.GetComponent<CameraFollower>();
-
-        mCam = Camera.main.GetComponent<CameraFollower>();
         mCam.Widen();
 
         mCam.Shake(0.2f);
@@ -1137,7 +1133,7 @@ public class MainCubeController : MonoBehaviour
         RailShaper[] shapers = FindObjectsOfType(typeof(RailShaper)) as RailShaper[];
         foreach (RailShaper rs in shapers)
         {
-            MeshCollider mcoll = rs.gameObject.AddComponent<MeshCollider>();
+            rs.gameObject.AddComponent<MeshCollider>();
         }
 
 

@@ -107,14 +107,14 @@ public class MusicManagerSimple : MonoBehaviour
 			double imp = importantMeasuresNight[UnityEngine.Random.Range(0,importantMeasuresNight.Length)];
 			// Seconds times sample rate gives the sample position; for example, 36.916 s at 44100
 			// Hz is sample 1,627,995.
-			int initPosition = (int)(((double)imp) * GetComponent<AudioSource>().clip.frequency);
+			int initPosition = (int)(imp * GetComponent<AudioSource>().clip.frequency);
 			GetComponent<AudioSource>().timeSamples = initPosition;
 		}
 		else
 		{
 			GetComponent<AudioSource>().clip = mainMusicDay;
 			double imp = importantMeasures[UnityEngine.Random.Range(0,importantMeasures.Length)];
-			int initPosition = (int)(((double)imp) * GetComponent<AudioSource>().clip.frequency);
+			int initPosition = (int)(imp * GetComponent<AudioSource>().clip.frequency);
 			GetComponent<AudioSource>().timeSamples = initPosition;
 
 		}

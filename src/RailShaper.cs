@@ -139,7 +139,7 @@ public class RailShaper : MonoBehaviour {
 			// the section root.
 			nnn = t.rotation * nnn;
 			nn[i] = nnn;
-			nu[i] = new Vector2( (float)i/(float)(sectionRoot.childCount-1)   ,texturePosition);
+			nu[i] = new Vector2( (float)i/(sectionRoot.childCount-1)   ,texturePosition);
 			i++;
 		}
 		for(int m2 = 0; m2 < np.Length; m2++){
