@@ -34,15 +34,15 @@ public class CameraFollower : MonoBehaviour {
 		// looks lookForward units ahead.
 		Vector3 nposition = spline.GetPositionAtTime(ftposition-distance);
 		
-		Vector3 narialRight = spline.GetPositionAtTime(ftposition-distance+0.2f);
+		Vector3 aheadPosition = spline.GetPositionAtTime(ftposition-distance+0.2f);
 		
 		Quaternion nrotation = spline.GetRotationAtTime(ftposition-distance+0.1f);
 		
 		// lookA is sideways to the track, and lookB is perpendicular to both the track direction
 		// and lookA, pointing up relative to the track.
-		Vector3 lookA = Vector3.Cross(narialRight-nposition,new Vector3(0,1,0));
+		Vector3 lookA = Vector3.Cross(aheadPosition-nposition,new Vector3(0,1,0));
 		
-		Vector3 lookB = -Vector3.Cross(narialRight-nposition,lookA);
+		Vector3 lookB = -Vector3.Cross(aheadPosition-nposition,lookA);
 		
 		lookB = lookB.normalized*height;
 		

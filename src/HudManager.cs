@@ -9,7 +9,7 @@ public class HudManager : MonoBehaviour
     public TextMesh metersTextFinal, gemsTextFinal, gemsTextTotal, multiplierTextFinal;
     public TextMesh bestMultiplierText, bestMetersText;
     public Flasher[] bestMultiplierFlashers, bestDistanceFlashers;
-    private int multiplayer = -1;
+    private int shownMultiplier = -1;
 
     public MainCubeController mainCube;
     public Transform loseHud, loseHudLower, loseHudUpper, loseHudBlackPane;
@@ -148,12 +148,12 @@ public class HudManager : MonoBehaviour
 
         metersText.text = ((int)mainCube.GetMetersRan()).ToString();
         gemsText.text = (mainCube.gemsTaken).ToString();
-        // multiplayer starts at -1, so the first frame copies the real multiplier. After that the
-        // shown value only moves through queued pops, so it can trail mainCube.multiplier.
-        if (multiplayer < 0)
+        // shownMultiplier starts at -1, so the first frame copies the real multiplier. After that
+        // it only moves through queued pops, so it can trail mainCube.multiplier.
+        if (shownMultiplier < 0)
         {
-            multiplayer = mainCube.multiplier;
-            multiplierText.text = multiplayer.ToString();
+            shownMultiplier = mainCube.multiplier;
+            multiplierText.text = shownMultiplier.ToString();
         }
 
         multiplierTextContainer.transform.localScale = multiplierTextNormalScale * (multiplierFx * 0.4f + 1.0f);
@@ -170,8 +170,8 @@ public class HudManager : MonoBehaviour
         {
             multiplierFxsPending--;
             multiplierFx = 1.0f;
-            multiplayer = multiplayer + 1;
-            multiplierText.text = multiplayer.ToString();
+            shownMultiplier = shownMultiplier + 1;
+            multiplierText.text = shownMultiplier.ToString();
         }
         if (gemMesh != null)
         {

@@ -74,14 +74,14 @@ public class MusicManagerSimple : MonoBehaviour
 			{
 				// Goes from 1 down to 0 as the fade-out runs; for example, 0.5 s left of a 2 s
 				// fade plays at 25% of the start volume.
-				float derp = fadingOut / fadeOut;
-				GetComponent<AudioSource>().volume = derp * fadeOutStartVol;
+				float remaining = fadingOut / fadeOut;
+				GetComponent<AudioSource>().volume = remaining * fadeOutStartVol;
 
 
 
 				if (slowDown){
 					// A slowdown fade lowers the pitch along with the volume.
-					GetComponent<AudioSource>().pitch = derp;
+					GetComponent<AudioSource>().pitch = remaining;
 				}
 				else
 				{
@@ -93,9 +93,9 @@ public class MusicManagerSimple : MonoBehaviour
 		{
 			fadingIn-=dt;
 			if (fadingIn < 0) fadingIn = 0;
-			float derp = fadingIn / fadeIn;
+			float remaining = fadingIn / fadeIn;
 
-			GetComponent<AudioSource>().volume = 1 - derp;
+			GetComponent<AudioSource>().volume = 1 - remaining;
 		}
 	}
 
