@@ -127,7 +127,7 @@ public static partial class Scenes
 		light = Make.Part("LightFx", on, 0, 0.3f, 0, Make.Mat(1, 1, 1, 0)).gameObject.AddComponent<ShipLightFXController>();
 		gemFx = Make.Hidden(Make.Part("GemFx", on, 0, 0, 0, Make.Mat(0.2f, 1, 0.4f), 1.1f, 1.1f, 1.1f)).gameObject;
 		fire = new Transform[2];
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < fire.Length; i++)
 		{
 			fire[i] = Make.Part("FireFx" + i, on, i * 0.6f - 0.3f, 0, -0.8f, Make.Mat(1, 0.5f, 0.1f), 0.26f, 0.2f, 0.6f);
 			fire[i].gameObject.AddComponent<FireFx>();
@@ -239,8 +239,8 @@ public static partial class Scenes
 		Make.Text("VideoText", hud.videoRewardHud.transform, -0.4f, 0, "50 FREE GEMS");
 		hud.videoRewardHud.watchButton = Make.Btn("WatchVideo", hud.videoRewardHud.transform, 0.6f, 0, "WATCH");
 		string[] kinds = { "Gem", "Shield", "Multiplier", "Frenzy", "Headstart" };
-		hud.upgradesHuds = new UpgradeHud[5];
-		for (int i = 0; i < 5; i++)
+		hud.upgradesHuds = new UpgradeHud[kinds.Length];
+		for (int i = 0; i < kinds.Length; i++)
 		{
 			UpgradeHud u = hud.upgradesHuds[i] = Make.Go("Upgrade" + kinds[i], low, 0, -0.3f - 0.25f * i).AddComponent<UpgradeHud>();
 			u.kind = (UpgradesManager.Kind)i;

@@ -95,7 +95,7 @@ public static partial class Scenes
 
 		MenuManager menu = Make.Go("MenuManager").AddComponent<MenuManager>();
 		Transform[] strips = new Transform[8];
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < strips.Length; i++)
 			strips[i] = Make.Part("Strip" + i, ui, 0, (i < 4 ? 1 : -1) * (2.0f + 0.25f * (i % 4)), 8, Make.Mat(0.2f + 0.1f * (i % 4), 0.1f, 0.4f), 6, 0.2f);
 		menu.bgMenuTop1 = strips[0];
 		menu.bgMenuTop2 = strips[1];

@@ -289,7 +289,7 @@ public class MainCubeController : MonoBehaviour
         vetNew.x = Mathf.Lerp(vetNew.x, this.lane, Time.deltaTime * 20f);
         ship.localPosition = vetNew;
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < stickeds.Length; i++)
         {
             CubeController o = stickeds[i];
             if (o != null)
@@ -797,7 +797,7 @@ public class MainCubeController : MonoBehaviour
         this.powerupActive = true;
 
         // All stuck capsules are released at the ship's position and stopped.
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < stickeds.Length; i++)
         {
             CubeController cc = stickeds[i];
             if (cc != null)
@@ -884,7 +884,7 @@ public class MainCubeController : MonoBehaviour
         if (died)
             yield break;
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < stickeds.Length; i++)
         {
             CubeController cc = stickeds[i];
             if (cc != null)

@@ -57,7 +57,7 @@ public class TrackManager : MonoBehaviour {
 			// Columns count from the centre: 7 columns are lanes -3..3.
 			for(int i = 0; i < line.colors.Length; i++){
 				if(line.colors[i] == -1)
-					NewCube(i - (line.colors.Length - 1)/2, placed, PRandom.Range(n++, 0, 3));
+					NewCube(i - (line.colors.Length - 1)/2, placed, PRandom.Range(n++, 0, materials.Length));
 			}
 			placed += rowGap;
 		}
@@ -110,6 +110,6 @@ public class TrackManager : MonoBehaviour {
 	/// </summary>
 	public void AddCubeStickedForTutorialStep(){
 		int lane = mainCube.lane < 3 ? mainCube.lane + 1 : mainCube.lane - 1;
-		mainCube.Stick(NewCube(lane, mainCube.tposition, Random.Range(0, 3)));
+		mainCube.Stick(NewCube(lane, mainCube.tposition, Random.Range(0, materials.Length)));
 	}
 }
