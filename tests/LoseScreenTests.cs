@@ -11,7 +11,7 @@ public class LoseScreenTests
 		return GameObject.Find(name) != null;
 	}
 
-	// Job 13: death: continue menu (video, past t 5), Continue revives blinking; then the lose screen, bests, achievements, screenshot.
+	// Death: continue menu (video, past t 5), Continue revives blinking; then the lose screen, bests, achievements, screenshot.
 	[Fact]
 	public void DeathContinueAndLoseScreen()
 	{
@@ -84,7 +84,7 @@ public class LoseScreenTests
 		}
 	}
 
-	// Job 14: the lose screen (reached by DontContinue, job 13): panels buy with gems (refused when short), the video adds gems, RaceAgain, Menu.
+	// The lose screen (reached by DontContinue): panels buy with gems (refused when short), the video adds gems, RaceAgain, Menu.
 	[Fact]
 	public void LoseScreenButtons()
 	{
@@ -150,7 +150,7 @@ public class LoseScreenTests
 		}
 	}
 
-	// Job 15: upgrades in the next run: shield, gems placed, starting multiplier, headstart, frenzy; achievements at the last levels.
+	// Upgrades in the next run: shield, gems placed, starting multiplier, headstart, frenzy; achievements at the last levels.
 	[Fact]
 	public void UpgradesAtWork()
 	{

@@ -30,7 +30,7 @@ public class MenuTests
 		typeof(HudManager).GetField("timesClickedRaceAgain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, n);
 	}
 
-	// Job 1: Play loads Story with a new seed, About loads About, the menu music fades in.
+	// Play loads Story with a new seed, About loads About, the menu music fades in.
 	[Fact]
 	public void TitlePlayAbout()
 	{
@@ -52,7 +52,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 2: each tap flips the setting, keeps it, fades the music and swaps the icon.
+	// Each tap flips the setting, keeps it, fades the music and swaps the icon.
 	[Fact]
 	public void MusicAndSoundToggles()
 	{
@@ -80,7 +80,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 3: the typed story text, the Social and store buttons, Play, the other scenes, Escape quits.
+	// The typed story text, the Social and store buttons, Play, the other scenes, Escape quits.
 	[Fact]
 	public void StoryMenu()
 	{
@@ -111,7 +111,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 4: About's Rate and MoreGames open the store, Close goes back to Story.
+	// About's Rate and MoreGames open the store, Close goes back to Story.
 	[Fact]
 	public void AboutMenu()
 	{
@@ -127,7 +127,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 5: Feedback's TellUs mails, Rate and MoreGames open the store, Back goes to Story.
+	// Feedback's TellUs mails, Rate and MoreGames open the store, Back goes to Story.
 	[Fact]
 	public void FeedbackMenu()
 	{
@@ -150,7 +150,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 6: YesTutorial loads Tutorial; NoThanks is remembered, so Play then goes straight to Ingame.
+	// YesTutorial loads Tutorial; NoThanks is remembered, so Play then goes straight to Ingame.
 	[Fact]
 	public void OfferTutorialMenu()
 	{
@@ -168,7 +168,7 @@ public class MenuTests
 		}
 	}
 
-	// Job 7: the third Race again with a shield brings RateUs, which counts as asked; its three buttons.
+	// The third Race again with a shield brings RateUs, which counts as asked; its three buttons.
 	[Fact]
 	public void RateUsFromRaceAgain()
 	{
@@ -193,7 +193,7 @@ public class MenuTests
 		}
 	}
 
-	// Rule of job 3: the typed story lines stay under 30 characters, filled, and lose no text.
+	// Rule: the typed story lines stay under 30 characters, filled, and lose no text.
 	[Fact]
 	public void StoryTextWrapping()
 	{
@@ -222,7 +222,7 @@ public class MenuTests
 		}
 	}
 
-	// Rule of job 7: no shield, no prompt; asked, none for three days; after Never, none again.
+	// Rule: no shield, no prompt; asked, none for three days; after Never, none again.
 	[Fact]
 	public void RatePromptRule()
 	{
@@ -244,7 +244,7 @@ public class MenuTests
 		}
 	}
 
-	// Rule of jobs 3 and 14: Escape taps the visible back button (Menu), not the hidden one (Pause).
+	// Rule: Escape taps the visible back button (Menu), not the hidden one (Pause).
 	[Fact]
 	public void EscapeTapsOnlyVisibleBackButton()
 	{

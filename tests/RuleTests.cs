@@ -13,7 +13,7 @@ public class RuleTests
 	const string TopSeed = "s14232";
 	const int Top = 984;
 
-	// Job 18: a seed gives the same values, Range keeps max out, the daily seed id comes from the date.
+	// A seed gives the same values, Range keeps max out, the daily seed id comes from the date.
 	[Fact]
 	public void PRandomSeeds()
 	{
@@ -30,7 +30,7 @@ public class RuleTests
 		Assert.Equal(d.Day + "-" + d.Month + "-" + d.Year % 100, PRandom.GetCurrentSeedId());
 	}
 
-	// Job 18 rules: negative and large positions map into the table; Range(int) never returns max.
+	// Rules: negative and large positions map into the table; Range(int) never returns max.
 	[Fact]
 	public void PRandomPositionsAndMax()
 	{
@@ -55,7 +55,7 @@ public class RuleTests
 
 	static int[] Row(PatternLoader.Pattern p, int i) { return p.lines[i].colors; }
 
-	// Job 19: patterns split on ';', rows reversed, 'X' cubes, IsBig.
+	// Patterns split on ';', rows reversed, 'X' cubes, IsBig.
 	[Fact]
 	public void PatternLoaderParses()
 	{
@@ -73,7 +73,7 @@ public class RuleTests
 		}
 	}
 
-	// Job 19 rules: blank lines, CRLF, spaces and a trailing ';' add no rows or patterns.
+	// Rules: blank lines, CRLF, spaces and a trailing ';' add no rows or patterns.
 	[Fact]
 	public void PatternLoaderOddInput()
 	{
@@ -89,7 +89,7 @@ public class RuleTests
 		}
 	}
 
-	// Job 20: progress is kept in multiples of 5, read 2 back, never lowered; a hand-edited file reads as 0.
+	// Progress is kept in multiples of 5, read 2 back, never lowered; a hand-edited file reads as 0.
 	[Fact]
 	public void ProgressSavedAndTamperProof()
 	{
@@ -112,7 +112,7 @@ public class RuleTests
 		}
 	}
 
-	// Job 20 rules: a missing key, a value changed without its check, or a value and check
+	// Rules: a missing key, a value changed without its check, or a value and check
 	// copied from another key all read as the default.
 	[Fact]
 	public void SPlayerPrefsDefaults()
@@ -155,7 +155,7 @@ public class RuleTests
 		return DayTimeColorManager.instance;
 	}
 
-	// Job 21: a GPS fix is used and saved; six hours before sunrise the night palette shows.
+	// A GPS fix is used and saved; six hours before sunrise the night palette shows.
 	[Fact]
 	public void DayTimeNightFromGps()
 	{
@@ -171,7 +171,7 @@ public class RuleTests
 		}
 	}
 
-	// Job 21 rules: full sunrise blend at sunrise, half 22.5 minutes before, none 50 minutes after;
+	// Rules: full sunrise blend at sunrise, half 22.5 minutes before, none 50 minutes after;
 	// full sunset blend when night begins, 6 minutes after sunset.
 	[Fact]
 	public void DayTimeBlendNearSunriseAndSunset()
@@ -190,7 +190,7 @@ public class RuleTests
 			}
 	}
 
-	// Job 21: without GPS or a saved place, the failed network request keeps the fallback colours.
+	// Without GPS or a saved place, the failed network request keeps the fallback colours.
 	[Fact]
 	public void DayTimeNetworkFailureKeepsFallback()
 	{
@@ -214,7 +214,7 @@ public class RuleTests
 		}
 	}
 
-	// Job 22: JPEGUtils writes shorts high byte first and arrays from a start, rounds sizes up to 8;
+	// JPEGUtils writes shorts high byte first and arrays from a start, rounds sizes up to 8;
 	// IntVector2 distances.
 	[Fact]
 	public void JpegUtilsAndIntVector2()
@@ -234,7 +234,7 @@ public class RuleTests
 		Assert.Equal(25, a.DistanceSquareTo(-2, -6));
 	}
 
-	// Job 23: availability after a request and after PlayVideo; only CLOSE_FINISHED finishes,
+	// Availability after a request and after PlayVideo; only CLOSE_FINISHED finishes,
 	// CLOSE_ABORTED and ERROR cancel.
 	[Fact]
 	public void FyberResults()
@@ -274,7 +274,7 @@ public class RuleTests
 			}
 	}
 
-	// Job 24: HUDFPS shows 60 FPS, the gems gauge widens leftward with digits, a Flasher flashes and eases back.
+	// HUDFPS shows 60 FPS, the gems gauge widens leftward with digits, a Flasher flashes and eases back.
 	[Fact]
 	public void HudPieces()
 	{

@@ -87,7 +87,7 @@ static class RunKit
 
 public class RunTests
 {
-	// Job 8: the ship flies and speeds up, HUD meters/gems, camera follows, rails and city ahead, sky colour.
+	// The ship flies and speeds up, HUD meters/gems, camera follows, rails and city ahead, sky colour.
 	[Fact]
 	public void ShipFliesTheTrack()
 	{
@@ -128,7 +128,7 @@ public class RunTests
 		}
 	}
 
-	// Job 9: lanes -3..3; a stuck cube at the edge blocks, against its wall colour it is knocked off.
+	// Lanes -3..3; a stuck cube at the edge blocks, against its wall colour it is knocked off.
 	[Fact]
 	public void LaneChanges()
 	{
@@ -160,7 +160,7 @@ public class RunTests
 		}
 	}
 
-	// Job 10: a cube at the side sticks; the same colour knocks it and those beyond off; another colour kills.
+	// A cube at the side sticks; the same colour knocks it and those beyond off; another colour kills.
 	[Fact]
 	public void CubesStickKnockOffAndKill()
 	{
@@ -189,7 +189,7 @@ public class RunTests
 		}
 	}
 
-	// Job 11: gems in the ship's lane or a stuck cube's lane add the multiplier.
+	// Gems in the ship's lane or a stuck cube's lane add the multiplier.
 	[Fact]
 	public void GemsAddTheMultiplier()
 	{
@@ -208,7 +208,7 @@ public class RunTests
 		}
 	}
 
-	// Job 12: the power-up marker gives 10 s of power: speed x1.5, stuck cubes dropped, hits raise the multiplier.
+	// The power-up marker gives 10 s of power: speed x1.5, stuck cubes dropped, hits raise the multiplier.
 	[Fact]
 	public void PowerUp()
 	{
@@ -235,7 +235,7 @@ public class RunTests
 		}
 	}
 
-	// Job 16: Pause (button or app to the background) stops time and slides the panel in; Unpause; Quit.
+	// Pause (button or app to the background) stops time and slides the panel in; Unpause; Quit.
 	[Fact]
 	public void PauseUnpauseQuit()
 	{

@@ -25,7 +25,7 @@ public class TutorialTests
 		return -1;
 	}
 
-	// Job 17: QuitTutorial goes back to Story; the eight steps played by touch and Continue mark the tutorial made.
+	// QuitTutorial goes back to Story; the eight steps played by touch and Continue mark the tutorial made.
 	[Fact]
 	public void TutorialPlayedThrough()
 	{
